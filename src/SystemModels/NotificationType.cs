@@ -1,0 +1,8 @@
+namespace AMPClassLibrary.SystemModels
+{
+    public class NotificationType
+    {
+        public int TypeId { get; set; }
+        public string TypeName { get; set; }
+    }
+}
