@@ -21,7 +21,7 @@ namespace AMPClassLibrary.Services
             _context = context;
         }
 
-        public async Task<(bool Success, string Message, string Error)> MergeClientsAsync(string userId, Guid clientToKeep, Guid clientToMerge)
+        public async Task<(bool success, string message, string subject)> MergeClientsAsync(string userId, Guid clientToKeep, Guid clientToMerge)
         {
             if (clientToKeep == clientToMerge || clientToKeep == Guid.Empty || clientToMerge == Guid.Empty)
                 return (false, "Invalid client selection.", null);
@@ -45,7 +45,7 @@ namespace AMPClassLibrary.Services
             return (true, "Merge completed successfully.", null);
         }
 
-        public async Task<(bool Success, string Message, string Error)> MergePeopleAsync(string userId, Guid keepId, Guid mergeId)
+        public async Task<(bool success, string message, string subject)> MergePeopleAsync(string userId, Guid keepId, Guid mergeId)
         {
             if (keepId == mergeId || keepId == Guid.Empty || mergeId == Guid.Empty)
                 return (false, "Invalid people selection.", null);
@@ -86,7 +86,7 @@ namespace AMPClassLibrary.Services
                 keep.Title = string.Join("/", new[] { keep.Title, merge.Title }.Where(s => !string.IsNullOrEmpty(s)).Distinct());
         }
 
-        public async Task<(bool Success, string Message, string Error)> PromoteToOrganizationAsync(string userId, Guid clientCompanyId)
+        public async Task<(bool success, string message, string subject)> PromoteToOrganizationAsync(string userId, Guid clientCompanyId)
         {
             if (clientCompanyId == Guid.Empty) return (false, "ClientCompanyID cannot be empty.", null);
 
@@ -121,7 +121,7 @@ namespace AMPClassLibrary.Services
 
             var query = _context.Clients
                 .Where(c => c.OrganizationID == myUser.CompanyID && c.Name.Contains(term) &&
-                            (clientId == Guid.Empty ? c.ClientCompanyID == Guid.Empty : c.ClientCompanyID == clientId))
+                            (clientId == Guid.Empty ? c.ClientCompanyID == null : c.ClientCompanyID == clientId))
                 .Select(c => new ClientSearchResults { ID = c.ID, Name = c.Name });
 
             results = await query.ToListAsync();
