@@ -333,7 +333,7 @@ namespace AMPClassLibrary.Services
         /// </summary>
         private static bool Send(List<string> lines, Func<string, Task> send)
         {
-            send("<html><body><p>" + string.Join("<br />\n", lines) + "</p></body></html>").GetAwaiter().GetResult();
+            send("<html><body><p>" + string.Join("<br />", lines) + "</p></body></html>").GetAwaiter().GetResult();
             return true;
         }
     }
