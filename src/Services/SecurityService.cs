@@ -13,8 +13,8 @@ namespace AMPClassLibrary.Services
 
         public SecurityService()
         {
-            _key = Convert.FromHexString("YOUR_AES_KEY_HEX");
-            _iv = Convert.FromHexString("YOUR_AES_IV_HEX");
+            _key = Convert.FromHexString("DC06D1AA87F93CB1DB6E16E02F712EF8979CD909D24F6F05BC6F3DDC726DF174");
+            _iv = Convert.FromHexString("B2E2E4762F9742325E1810BB1FEF438B");
         }
 
         public string Encrypt(string text)

@@ -41,7 +41,8 @@ public class UserContextService : IUserContextService
 
     public DateTime ConvertFromUserTime(DateTime? dt)
     {
+        if (dt == null) return DateTime.UtcNow;
         TimeZoneInfo zone = TimeZoneInfo.FindSystemTimeZoneById(GetMyTimeZone());
-        return TimeZoneInfo.ConvertTimeToUtc((DateTime)(dt ?? DateTime.UtcNow), zone);
+        return TimeZoneInfo.ConvertTimeToUtc((DateTime)dt, zone);
     }
 }
