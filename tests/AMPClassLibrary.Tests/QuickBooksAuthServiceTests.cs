@@ -50,7 +50,7 @@ public class QuickBooksAuthServiceTests
         var token = await _service.GetAccessToken(_intuit.IssueCode());
 
         var customers = await _service.GetCustomers(token, "realm-1");
-        Assert.Equal(new[] { ("1", "Acme Ltd"), ("2", "Bolt & Co") }, customers.Select(c => (c.Id, c.DisplayName)));
+        Assert.Equal(new (string?, string?)[] { ("1", "Acme Ltd"), ("2", "Bolt & Co") }, customers.Select(c => (c.Id, c.DisplayName)));
         Assert.Empty(await _service.GetCustomers(token, "realm-3"));
         await Assert.ThrowsAsync<HttpRequestException>(() => _service.GetCustomers("forged", "realm-1"));
     }
