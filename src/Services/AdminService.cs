@@ -29,11 +29,11 @@ namespace AMPClassLibrary.Services
             var myUser = await _context.UserInformation.FirstOrDefaultAsync(u => u.UserID == userId);
             if (myUser == null) return (false, "User not found.", null);
 
-            var toKeep = await _context.ClientCompany.FirstOrDefaultAsync(c => c.ID == clientToKeep);
+            var toKeep = await _context.ClientCompany.FirstOrDefaultAsync(c => c.ID == clientToKeep && c.OrganizationID == myUser.CompanyID);
             var toMerge = await _context.ClientCompany
                 .Include(c => c.Projects)
                 .Include(c => c.Clients)
-                .FirstOrDefaultAsync(c => c.ID == clientToMerge);
+                .FirstOrDefaultAsync(c => c.ID == clientToMerge && c.OrganizationID == myUser.CompanyID);
 
             if (toKeep == null || toMerge == null) return (false, "One of the client companies was not found.", null);
 
@@ -55,7 +55,7 @@ namespace AMPClassLibrary.Services
 
             var keep = await _context.Clients.FindAsync(keepId);
             var merge = await _context.Clients.FindAsync(mergeId);
-            if (keep == null || merge == null) return (false, "One of the clients was not found.", null);
+            if (keep == null || merge == null || keep.OrganizationID != myUser.CompanyID || merge.OrganizationID != myUser.CompanyID) return (false, "One of the clients was not found.", null);
 
             var stakeholders = _context.ProjectTeams.Where(p => p.ClientID == mergeId).ToList();
             stakeholders.ForEach(s => s.ClientID = keepId);
@@ -94,7 +94,7 @@ namespace AMPClassLibrary.Services
             if (myUser == null) return (false, "User information not found.", null);
 
             var clientCompany = await _context.ClientCompany.FindAsync(clientCompanyId);
-            if (clientCompany == null) return (false, "Client company not found.", null);
+            if (clientCompany == null || clientCompany.OrganizationID != myUser.CompanyID) return (false, "Client company not found.", null);
 
             var org = await _context.Organization.FindAsync(clientCompanyId);
             if (org != null) return (true, "Organization already exists.", null);

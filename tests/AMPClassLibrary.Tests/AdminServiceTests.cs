@@ -97,4 +97,23 @@ public class AdminServiceTests
         Assert.Equal((false, "Client company not found.", (string?)null), await service.PromoteToOrganizationAsync("admin@a", Guid.NewGuid()));
         Assert.Equal(1, await db.ClientCompany.CountAsync());
     }
+
+    [Fact]
+    public async Task AnotherOrganizationsCompaniesAndClientsAreNotFound()
+    {
+        using var db = TestDb.Create();
+        var other = new Organization { ID = Guid.NewGuid() };
+        var foreign = new ClientCompany { ID = Guid.NewGuid(), Name = "Other", OrganizationID = other.ID };
+        var mine = new Client { ID = Guid.NewGuid(), OrganizationID = Org, ClientCompanyID = _keep.ID };
+        var theirs = new Client { ID = Guid.NewGuid(), OrganizationID = other.ID, ClientCompanyID = foreign.ID };
+        var service = Service(db, other, _keep, foreign, mine, theirs);
+
+        Assert.Equal("One of the client companies was not found.", (await service.MergeClientsAsync("admin@a", _keep.ID, foreign.ID)).message);
+        Assert.Equal("One of the client companies was not found.", (await service.MergeClientsAsync("admin@a", foreign.ID, _keep.ID)).message);
+        Assert.Equal("One of the clients was not found.", (await service.MergePeopleAsync("admin@a", mine.ID, theirs.ID)).message);
+        Assert.Equal("One of the clients was not found.", (await service.MergePeopleAsync("admin@a", theirs.ID, mine.ID)).message);
+        Assert.Equal("Client company not found.", (await service.PromoteToOrganizationAsync("admin@a", foreign.ID)).message);
+        Assert.Equal((2, 2, 2), (db.ClientCompany.Count(), db.Clients.Count(), db.Organization.Count()));
+        Assert.Equal(new[] { _keep.ID, foreign.ID }.Order(), db.Clients.Select(c => c.ClientCompanyID!.Value).AsEnumerable().Order());
+    }
 }
