@@ -3,6 +3,7 @@ using System.IO;
 using System.Linq;
 using System.Security.Cryptography;
 using System.Text;
+using Microsoft.Extensions.Configuration;
 
 namespace AMPClassLibrary.Services
 {
@@ -11,10 +12,10 @@ namespace AMPClassLibrary.Services
         private readonly byte[] _key;
         private readonly byte[] _iv;
 
-        public SecurityService()
+        public SecurityService(IConfiguration configuration)
         {
-            _key = Convert.FromHexString("DC06D1AA87F93CB1DB6E16E02F712EF8979CD909D24F6F05BC6F3DDC726DF174");
-            _iv = Convert.FromHexString("B2E2E4762F9742325E1810BB1FEF438B");
+            _key = Convert.FromHexString(configuration["Security:Key"]!);
+            _iv = Convert.FromHexString(configuration["Security:IV"]!);
         }
 
         public string Encrypt(string text)

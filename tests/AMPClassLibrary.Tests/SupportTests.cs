@@ -1,7 +1,9 @@
 using System.Security.Claims;
+using System.Security.Cryptography;
 using AMPClassLibrary.Models;
 using AMPClassLibrary.Services;
 using Microsoft.AspNetCore.Http;
+using Microsoft.Extensions.Configuration;
 using Xunit;
 
 namespace AMPClassLibrary.Tests;
@@ -19,12 +21,19 @@ public class SupportTests
         },
     };
 
+    private static SecurityService Security() => new(new ConfigurationBuilder().AddInMemoryCollection(new Dictionary<string, string?>
+    {
+        ["Security:Key"] = Convert.ToHexString(RandomNumberGenerator.GetBytes(32)),
+        ["Security:IV"] = Convert.ToHexString(RandomNumberGenerator.GetBytes(16)),
+    }).Build());
+
     [Fact]
     public void EncryptionAndUrlSafeEncodingGiveTheTextBack()
     {
-        var security = new SecurityService();
+        var security = Security();
         Assert.Equal("Grüße, world", security.Decrypt(security.Encrypt("Grüße, world")));
         Assert.NotEqual("Grüße, world", security.Encrypt("Grüße, world"));
+        Assert.NotEqual(Security().Encrypt("Grüße, world"), security.Encrypt("Grüße, world"));
         for (var i = 0; i < 40; i++)
         {
             var id = Guid.NewGuid().ToString() + new string('x', i);
@@ -38,7 +47,7 @@ public class SupportTests
     public async Task TicketsAreCreatedReadUpdatedCommentedAndDeleted()
     {
         using var db = TestDb.Create();
-        var security = new SecurityService();
+        var security = Security();
         var service = new SupportService(db, SignedIn("ann@example.com"), security);
 
         var ticket = await service.CreateSupportAsync(new SupportTicket { Category = "Login", SupportRequest = "Locked out", Status = "Closed" });
