@@ -59,8 +59,8 @@ public class ProjectChangeLog
         {
             // If the collection is not loaded it counts as zero, and only manual minutes are
             // returned.
-            double q = this.ProjectChangeLogTimes?.Sum(t => t.TotalTimeHours) * 60 ?? 0;
-            return q + this.WorkedMinutes; 
+            double loggedMinutes = this.ProjectChangeLogTimes?.Sum(t => t.TotalTimeHours) * 60 ?? 0;
+            return loggedMinutes + this.WorkedMinutes; 
 
          } 
     }
@@ -71,8 +71,8 @@ public class ProjectChangeLog
     {
         get
         {
-            double q = this.ProjectChangeLogTimes?.Sum(t => t.TotalTimeHours) ?? 0;
-            return q + (this.WorkedMinutes / 60);
+            double loggedHours = this.ProjectChangeLogTimes?.Sum(t => t.TotalTimeHours) ?? 0;
+            return loggedHours + (this.WorkedMinutes / 60);
         }
     }
 

@@ -30,7 +30,7 @@ namespace AMPClassLibrary.Services
             DateTime from = startDate.Date, to = endDate.Date.AddDays(1);
             var users = _context.UserInformation.Where(u => userIds.Contains(u.Id)).ToList();
             var rates = users.ToDictionary(u => u.Id, u => u.TargetBillRate);
-            var a = GetAttendanceFigures(userIds, from, to);
+            var figures = GetAttendanceFigures(userIds, from, to);
 
             var times = _context.ProjectTimes
                 .Where(pt => userIds.Contains(pt.UserInformationID) && pt.ClockOut != null && pt.ClockInDate >= from && pt.ClockInDate < to)
@@ -44,19 +44,19 @@ namespace AMPClassLibrary.Services
                 ID = users.Count == 1 ? users[0].Id : Guid.Empty,
                 Name = users.Count == 1 ? users[0].FullName ?? string.Empty : team,
                 Team = team,
-                HoursScheduled = a.Scheduled,
-                HoursWorked = a.Worked,
-                Attendance = a.Attendance,
-                ScheduleAdherence = a.Adherence,
-                LostHours = a.Lost,
-                RevenueTarget = a.Records.Sum(r => r.ScheduledHours * rates.GetValueOrDefault(r.UserInformationID)),
-                LostRevenueFromMissedHours = a.Records.Sum(r => (r.ScheduledHours - r.TimeClockHoursLimit) * rates.GetValueOrDefault(r.UserInformationID)),
+                HoursScheduled = figures.Scheduled,
+                HoursWorked = figures.Worked,
+                Attendance = figures.Attendance,
+                ScheduleAdherence = figures.Adherence,
+                LostHours = figures.Lost,
+                RevenueTarget = figures.Records.Sum(r => r.ScheduledHours * rates.GetValueOrDefault(r.UserInformationID)),
+                LostRevenueFromMissedHours = figures.Records.Sum(r => (r.ScheduledHours - r.TimeClockHoursLimit) * rates.GetValueOrDefault(r.UserInformationID)),
                 ProjectHours = times.Sum(pt => pt.TotalTimeHours),
                 ProjectRevenueActual = times.Sum(pt => pt.RevenueTotal),
                 ProjectRevenueTarget = times.Sum(pt => pt.TotalTimeHours * rates.GetValueOrDefault(pt.UserInformationID)),
                 ContractRevenueActual = changeLogTimes.Sum(t => t.RevenueTotal),
                 ContractRevenueTarget = changeLogTimes.Sum(t => t.TotalTimeHours * rates.GetValueOrDefault(t.UserInformationID)),
-                TotalPayroll = a.Clocks.Sum(tc => tc.TotalWage),
+                TotalPayroll = figures.Clocks.Sum(tc => tc.TotalWage),
             };
             result.ProjectEff = result.HoursWorked == 0 ? 0 : result.ProjectHours / result.HoursWorked;
             result.RevenueActual = result.ProjectRevenueActual + result.ContractRevenueActual;
@@ -72,7 +72,7 @@ namespace AMPClassLibrary.Services
         {
             DateTime from = startDate.Date, to = endDate.Date.AddDays(1);
             var rate = (double)project.BillingRate;
-            var a = GetAttendanceFigures(userIds, from, to);
+            var figures = GetAttendanceFigures(userIds, from, to);
 
             var times = _context.ProjectTimes
                 .Where(pt => pt.ProjectID == project.ID && userIds.Contains(pt.UserInformationID) && pt.ClockOut != null && pt.ClockInDate >= from && pt.ClockInDate < to)
@@ -86,12 +86,12 @@ namespace AMPClassLibrary.Services
                 ProjectName = project.Name,
                 ProjectID = project.ID.ToString(),
                 HasBillRate = project.BillingRate > 0,
-                HoursScheduled = a.Scheduled,
-                HoursWorked = a.Worked,
-                Attendance = a.Attendance,
-                ScheduleAdherence = a.Adherence,
-                LostHours = a.Lost,
-                LostRevenueFromMissedHours = a.Lost * rate,
+                HoursScheduled = figures.Scheduled,
+                HoursWorked = figures.Worked,
+                Attendance = figures.Attendance,
+                ScheduleAdherence = figures.Adherence,
+                LostHours = figures.Lost,
+                LostRevenueFromMissedHours = figures.Lost * rate,
                 ProjectHours = times.Sum(pt => pt.TotalTimeHours),
                 ProjectRevenueActual = times.Sum(pt => pt.RevenueTotal),
                 ContractRevenueActual = changeLogTimes.Sum(t => t.RevenueTotal),
