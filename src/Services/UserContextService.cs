@@ -36,7 +36,7 @@ public class UserContextService : IUserContextService
     public DateTime ConvertToUserTime(DateTime? dt)
     {
         TimeZoneInfo zone = TimeZoneInfo.FindSystemTimeZoneById(GetMyTimeZone());
-        return TimeZoneInfo.ConvertTimeFromUtc((DateTime)(dt ?? DateTime.UtcNow), zone);
+        return TimeZoneInfo.ConvertTimeFromUtc(dt ?? DateTime.UtcNow, zone);
     }
 
     public DateTime ConvertFromUserTime(DateTime? dt)
